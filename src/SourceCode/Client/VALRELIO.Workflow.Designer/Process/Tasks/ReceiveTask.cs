@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+namespace VALRELIO.Workflow.Process.Tasks
+{
+    /// <summary>
+    /// 接收任务
+    /// </summary>
+    public class ReceiveTask : HandlerTask
+    {
+        public ReceiveTask()
+        {
+        }
+
+    }
+}

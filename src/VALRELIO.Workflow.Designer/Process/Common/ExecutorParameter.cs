@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using System.Xml.Serialization;
+
+namespace VALRELIO.Workflow.Process.Common
+{
+    /// <summary>
+    /// 执行者参数
+    /// </summary>  
+    public class ExecutorParameter : Parameter
+    {
+        public ExecutorParameter()
+        {
+        }
+    }
+}

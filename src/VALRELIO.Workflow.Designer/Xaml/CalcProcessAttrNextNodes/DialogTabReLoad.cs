@@ -1,0 +1,7 @@
+namespace VALRELIO.Workflow.Designer
+{
+    public class DialogTabReLoad
+    {
+        public enum ChangedTargetEnum { All,UI, Service };
+    }
+}

@@ -1,0 +1,20 @@
+using VALRELIO.Workflow.Process.Rules;
+using VALRELIO.Workflow.Process.Handlers;
+
+namespace VALRELIO.Workflow.Process.Parsers.Handlers
+{
+    public class ForkRuleHandlerParser : RuleHandlerParser
+    {
+        #region Public Methods
+
+        protected override object DoCreateObject()
+        {
+            return new ForkRuleHandler();
+        }
+        protected override void DoParseAttribute()
+        {
+            base.DoParseAttribute();
+        }
+        #endregion
+    }
+}

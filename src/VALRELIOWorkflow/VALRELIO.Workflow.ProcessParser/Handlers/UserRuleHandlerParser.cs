@@ -1,0 +1,22 @@
+using VALRELIO.Workflow.Process.Rules;
+using VALRELIO.Workflow.Process.Handlers;
+using VALRELIO.Workflow.Common.Services;
+using System.Windows;
+using VALRELIO.Workflow.Common.Services.Parameters;
+
+namespace VALRELIO.Workflow.Process.Parsers.Handlers
+{
+    public class UserRuleHandlerParser : RuleHandlerParser
+    {
+        #region Public Methods
+        protected override object DoCreateObject()
+        {
+            return new UserRuleHandler();
+        }
+        protected override void DoParseAttribute()
+        {
+            base.DoParseAttribute();
+        }
+        #endregion
+    }
+}

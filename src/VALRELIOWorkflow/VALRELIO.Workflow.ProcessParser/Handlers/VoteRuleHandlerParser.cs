@@ -1,0 +1,19 @@
+using VALRELIO.Workflow.Process.Rules;
+using VALRELIO.Workflow.Process.Handlers;
+
+namespace VALRELIO.Workflow.Process.Parsers.Handlers
+{
+    public class VoteRuleHandlerParser : RuleHandlerParser
+    {
+        #region Public Methods
+        protected override object DoCreateObject()
+        {
+            return new VoteRuleHandler();
+        }
+        protected override void DoParseAttribute()
+        {
+            base.DoParseAttribute();
+        }
+        #endregion
+    }
+}

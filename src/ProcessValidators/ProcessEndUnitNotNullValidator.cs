@@ -1,10 +1,7 @@
-using System.Windows;
-using System.Windows.Controls;
 
 using VALRELIO.Runtime.Validation;
 using VALRELIO.Runtime.Validation.Validators;
 using VALRELIO.Workflow.Common.Resources;
-using VALRELIO.Workflow.Process.Collection;
 namespace VALRELIO.Workflow.Process.Validators
 {
     public class ProcessEndUnitNotNullValidator : ValueValidator

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using VALRELIO.Runtime.Validation;
 using VALRELIO.Workflow.Common.Validators;
 using VALRELIO.Workflow.Process;
-using VALRELIO.Workflow.Process.Collection;
 using VALRELIO.Workflow.Process.Activities;
 using VALRELIO.Workflow.Process.Events;
 using VALRELIO.Workflow.Common.Resources;

@@ -4,7 +4,6 @@ using System.Linq;
 using VALRELIO.Runtime.Validation;
 using VALRELIO.Workflow.Common.Validators;
 using VALRELIO.Workflow.Process;
-using VALRELIO.Workflow.Process.Collection;
 using VALRELIO.Workflow.Process.Activities;
 using VALRELIO.Workflow.Process.Events;
 using VALRELIO.Workflow.Common.Resources;

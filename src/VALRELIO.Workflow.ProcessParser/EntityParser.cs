@@ -1,6 +1,5 @@
 using System;
 using VALRELIO.Workflow.Process.Common;
-using VALRELIO.Workflow.Common.Services.Parameters;
 
 namespace VALRELIO.Workflow.Process.Parsers
 {

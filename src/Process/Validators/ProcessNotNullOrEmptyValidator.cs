@@ -1,7 +1,6 @@
 using System;
 using VALRELIO.Runtime.Validation;
 using VALRELIO.Runtime.Validation.Validators;
-using VALRELIO.Workflow.Common.IService;
 using VALRELIO.Workflow.Common.Resources;
 
 namespace VALRELIO.Workflow.Process.Validators

@@ -1,5 +1,4 @@
 using VALRELIO.Runtime.Validation;
-using VALRELIO.Workflow.Common.IService;
 using VALRELIO.Workflow.Common.Validators;
 
 namespace VALRELIO.Workflow.Process.Validators

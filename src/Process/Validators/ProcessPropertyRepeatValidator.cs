@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VALRELIO.Runtime.Validation;
-using VALRELIO.Workflow.Common.IService;
 using VALRELIO.Workflow.Common.Resources;
 using VALRELIO.Workflow.Process.Activities;
 using VALRELIO.Workflow.Process.Common;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using VALRELIO.Runtime.Validation;
 using VALRELIO.Runtime.Validation.Validators;
-using VALRELIO.Workflow.Common.IService;
 using VALRELIO.Workflow.Common.Resources;
 
 namespace VALRELIO.Workflow.Process.Validators

@@ -1,5 +1,4 @@
 using VALRELIO.Runtime.Validation;
-using VALRELIO.Workflow.Common.IService;
 using VALRELIO.Workflow.Common.Resources;
 using VALRELIO.Workflow.Process.Tasks;
 

@@ -1,10 +1,5 @@
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using VALRELIO.Workflow.Common.Validators;
 using VALRELIO.Workflow.Process.Validators;
-using Newtonsoft.Json;
 
 namespace VALRELIO.Workflow.Process.Common
 {

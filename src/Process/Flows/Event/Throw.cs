@@ -5,7 +5,6 @@ using VALRELIO.Workflow.Common.Actions;
 
 using VALRELIO.Workflow.Process;
 using VALRELIO.Workflow.Process.Common;
-using VALRELIO.Workflow.Process.Lifecycle;
 using VALRELIO.Workflow.Process.Validators;
 using VALRELIO.Workflow.Process.Handlers;
 

@@ -1,6 +1,5 @@
 using VALRELIO.Workflow.Process.Rules;
 using VALRELIO.Workflow.Process.Handlers;
-using VALRELIO.Workflow.Common.Services;
 
 namespace VALRELIO.Workflow.Process.Parsers.Handlers
 {

@@ -1,7 +1,6 @@
 using System;
 using VALRELIO.Workflow.Process.Handlers;
 using VALRELIO.Workflow.Process.Common;
-using VALRELIO.Workflow.Common.Services.Parameters;
 
 namespace VALRELIO.Workflow.Process.Parsers.Handlers
 {

@@ -1,8 +1,5 @@
 using VALRELIO.Workflow.Process.Rules;
 using VALRELIO.Workflow.Process.Handlers;
-using VALRELIO.Workflow.Common.Services;
-using System.Windows;
-using VALRELIO.Workflow.Common.Services.Parameters;
 
 namespace VALRELIO.Workflow.Process.Parsers.Handlers
 {

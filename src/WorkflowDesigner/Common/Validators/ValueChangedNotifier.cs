@@ -9,7 +9,7 @@ namespace VALRELIO.Workflow.Common.Validators {
 	/// <summary>
 	/// A base class provinding support for PropertyChanged notification.
 	/// </summary>
-	public abstract class ValueChangedNotifier : IOwnerAware {
+	public abstract class ValueChangedNotifier : IOwnerAware, IValueChangedNotifier {
 		[XStreamOmitField]
 		private IOwnerAware owner;
 		[XStreamOmitField]

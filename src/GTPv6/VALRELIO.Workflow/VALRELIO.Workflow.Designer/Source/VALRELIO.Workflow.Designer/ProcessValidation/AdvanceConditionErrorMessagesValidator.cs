@@ -1,6 +1,5 @@
 using System;
 using VALRELIO.Runtime.Validation;
-using System.Windows.Controls;
 using VALRELIO.Runtime.Validation.Resources;
 using VALRELIO.Workflow.Process.Rules;
 using VALRELIO.Workflow.Common.Resources;

@@ -1,5 +1,4 @@
 using System;
-using VALRELIO.Workflow.Chart;
 using VALRELIO.Runtime.Validation.Validators;
 using VALRELIO.Runtime.Validation;
 using VALRELIO.Runtime.Validation.Reflection;

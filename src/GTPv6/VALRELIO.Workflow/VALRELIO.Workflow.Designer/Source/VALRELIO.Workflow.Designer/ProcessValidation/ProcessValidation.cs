@@ -2,21 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using System.Windows.Controls;
 using VALRELIO.Runtime.Validation.Resources;
 using VALRELIO.Workflow.Common.Resources;
-using VALRELIO.Workflow.Chart;
 using VALRELIO;
 using VALRELIO.Workflow.Common.Validators;
 using VALRELIO.Runtime.Validation;
-using VALRELIO.Workflow.Designer;
 
 namespace VALRELIO.Workflow.Process.Validators
 {
     /// <summary>
     /// 流程校验
     /// </summary>
-    public static class ProcessValidation
+    public static partial class ProcessValidation
     {
         #region 临时输出
         public static void ProcessValidationWriteLog(string desc, string strModule = "VALRELIO.Workflow.Process.Validators")
@@ -110,7 +107,7 @@ namespace VALRELIO.Workflow.Process.Validators
             }
             catch (Exception ex)
             {
-                AppStatic.DocumentModel.UI.ShowMessage("校验失败：" + ex.Message, null, true, null, MessageBoxIcon.Error, null, 800d, 500d);
+                ShowValidateError(ex);
             }
             if (!allParentPath)
             {
@@ -126,6 +123,11 @@ namespace VALRELIO.Workflow.Process.Validators
             ProcessValidationResults validationResults = new ProcessValidationResults(results.Results.ToList());
             return validationResults;
         }
+
+        /// <summary>
+        /// 显示校验失败信息（设计器实现）
+        /// </summary>
+        static partial void ShowValidateError(Exception ex);
 
         public static bool ShowResultUriCaption
         {

@@ -42,6 +42,7 @@ namespace VALRELIO.Workflow.Process
         /// <summary>
         /// 节点ID
         /// </summary>
+        [ProcessNotNullOrEmptyValidator(false)]
         public string Code
         {
             get { return _code; }
@@ -70,6 +71,7 @@ namespace VALRELIO.Workflow.Process
         /// <summary>
         /// 当前语言的名称
         /// </summary>
+        [ProcessNotNullOrEmptyValidator(false)]
         public string Name
         {
             get { return _names.GetValue(""); }

@@ -23,7 +23,7 @@ namespace VALRELIO.Workflow.Process.Validators
 
         protected override Validator DoCreateValidator(Type targetType)
         {
-            return new ProcessNotNullOrEmptyValidator(Negated, _needGetTarget);
+            return new ProcessNotNullOrEmptyValidator(_needGetTarget, Negated);
         }
     }
 }

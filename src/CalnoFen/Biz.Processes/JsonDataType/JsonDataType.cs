@@ -6,9 +6,8 @@ namespace VALRELIO.Workflow.Biz.Processes.JsonDataType
     /// <summary>
     /// Json 返回数据的对象：用于元数据
     /// </summary>
-    public class MetadataObject
+    namespace MetadataObject
     {
-        public MetadataObject() { }
 
         public class PagerSearchArgs
         {
@@ -212,9 +211,8 @@ namespace VALRELIO.Workflow.Biz.Processes.JsonDataType
 
     }
      
-    public class ProcessObject
+    namespace ProcessObject
     {
-        public ProcessObject() { }
 
         #region 服务方法的参数
 
@@ -475,9 +473,8 @@ namespace VALRELIO.Workflow.Biz.Processes.JsonDataType
     /// <summary>
     /// Json 返回数据的对象：用于流程定义
     /// </summary>
-    public class ProcessOrgObject
+    namespace ProcessOrgObject
     {
-        public ProcessOrgObject() { }
 
         /// <summary>
         /// 保存
@@ -495,9 +492,8 @@ namespace VALRELIO.Workflow.Biz.Processes.JsonDataType
     /// <summary>
     /// Json 返回数据的对象：用于流程定义
     /// </summary>
-    public class ProcessVersionObject
+    namespace ProcessVersionObject
     {
-        public ProcessVersionObject() { }
 
         #region 服务方法的参数
          
@@ -640,9 +636,8 @@ namespace VALRELIO.Workflow.Biz.Processes.JsonDataType
     /// <summary>
     /// Json 返回数据的对象：用于活动模板
     /// </summary>
-    public class TemplateObject
+    namespace TemplateObject
     {
-        public TemplateObject() { }
 
         #region 服务方法的参数
          

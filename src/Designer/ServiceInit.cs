@@ -3,11 +3,8 @@ using VALRELIO.Workflow.Process.Tasks;
 using VALRELIO.Workflow.Biz.Processes.JsonDataType.MetadataObject;
 using VALRELIO.Workflow.Process.Validators;
 using VALRELIO.Workflow.Process.Common;
-using System.Windows.Controls;
 using System.Windows;
 using System.ComponentModel;
-using Divelements.SandRibbon;
-using VALRELIO.Workflow.Chart;
 
 namespace VALRELIO.Workflow.Designer
 {

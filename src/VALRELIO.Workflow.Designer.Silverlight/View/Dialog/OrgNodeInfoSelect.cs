@@ -1,7 +1,4 @@
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using VALRELIO.Workflow.Biz.Orgs.JsonDataType.TreeObject;
 using System.ComponentModel;
 using VALRELIO.Workflow.Process.Common;

@@ -1,16 +1,9 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using VALRELIO.Cfg.CacheData;
-using VALRELIO.Cfg.Database;
 using VALRELIO.Workflow.Biz.Processes.JsonDataType.MetadataObject;
-using VALRELIO.Workflow.Biz.Processes.Metadata;
-using VALRELIO.Workflow.Client.Services.Metadata;
 using System.Xml.Serialization;
-using System.Windows.Controls;
-using VALRELIO.Workflow.Biz.Processes.CacheData;
 using System.Windows.Browser;
-using VALRELIO.Workflow.Common.Runtime;
 
 namespace VALRELIO.Workflow.Designer
 {

@@ -1,5 +1,6 @@
 using VALRELIO.Workflow.Common.Validators;
 using VALRELIO.Workflow.Process.Validators;
+using Newtonsoft.Json;
 
 namespace VALRELIO.Workflow.Process.Common
 {

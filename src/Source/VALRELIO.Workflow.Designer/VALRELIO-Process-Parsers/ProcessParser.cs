@@ -159,6 +159,7 @@ namespace VALRELIO.Workflow.Process.Parsers
             _content.SetAttributeStringValue("modifyTime", ProcessObject.ModifyTime, "");
 
             DoSerializeList(ProcessObject.Orgs, "org", true);
+            DoSerializeList(ProcessObject.Urgers, "urger", true);
         }
 
         protected virtual IParser DoCreateParser(string elementName)

@@ -1,0 +1,22 @@
+using System.Linq;
+using Xunit;
+
+namespace VALRELIO.Workflow.Process.Tests
+{
+    public class RoundTripTests
+    {
+        [Fact]
+        public void SavesTheSampleDocumentAndLoadsItBackTheSame()
+        {
+            Process first = ProcessXml.Load(ProcessXml.ReadData("Leave.xml"));
+            string saved = ProcessXml.Save(first);
+            Process second = ProcessXml.Load(saved);
+
+            Assert.Equal(saved, ProcessXml.Save(second));
+            Assert.Equal(first.Nodes.Values.Select(n => n.Code + ":" + n.GetType().Name), second.Nodes.Values.Select(n => n.Code + ":" + n.GetType().Name));
+            Assert.Equal(first.GetSelfTransitions().Select(t => t.SourceID + ">" + t.TargetID), second.GetSelfTransitions().Select(t => t.SourceID + ">" + t.TargetID));
+            Assert.Equal(first.Orgs.Select(o => o.Value), second.Orgs.Select(o => o.Value));
+            Assert.Equal(first.Urgers.Select(u => u.Name + "=" + u.Value), second.Urgers.Select(u => u.Name + "=" + u.Value));
+        }
+    }
+}

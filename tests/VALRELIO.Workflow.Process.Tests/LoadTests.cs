@@ -72,5 +72,15 @@ namespace VALRELIO.Workflow.Process.Tests
             Assert.Equal(1, f3.Priority);
             Assert.Equal("days > 5", f3.Condition.Value);
         }
+
+        [Fact]
+        public void LoadsCreatorAndModifier()
+        {
+            Process process = ProcessXml.Load(
+                "<definitions><process id=\"p\"><creator name=\"Ann\" value=\"u1\"/><modifier name=\"Bob\" value=\"u2\"/></process></definitions>");
+
+            Assert.Equal("Ann=u1", process.Creator.Name + "=" + process.Creator.Value);
+            Assert.Equal("Bob=u2", process.Modifier.Name + "=" + process.Modifier.Value);
+        }
     }
 }

@@ -330,6 +330,8 @@ namespace VALRELIO.Workflow.Process.Parsers
                 case "controller":
                     parser = new ExecutorParser();
                     break;
+                case "creator":
+                case "modifier":
                 case "org":
                     parser = new ExecutorParser();
                     break;

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using VALRELIO.Workflow.Process.Handlers;
 using Xunit;
 
 namespace VALRELIO.Workflow.Process.Tests
@@ -17,6 +19,17 @@ namespace VALRELIO.Workflow.Process.Tests
             Assert.Equal(first.GetSelfTransitions().Select(t => t.SourceID + ">" + t.TargetID), second.GetSelfTransitions().Select(t => t.SourceID + ">" + t.TargetID));
             Assert.Equal(first.Orgs.Select(o => o.Value), second.Orgs.Select(o => o.Value));
             Assert.Equal(first.Urgers.Select(u => u.Name + "=" + u.Value), second.Urgers.Select(u => u.Name + "=" + u.Value));
+        }
+
+        [Theory]
+        [InlineData("<approvalRuleHandler/>", typeof(ApprovalRuleHandler))]
+        [InlineData("<voteRuleHandler/>", typeof(VoteRuleHandler))]
+        [InlineData("<tipsRuleHandler/>", typeof(TipsRuleHandler))]
+        public void ListenerHandlersKeepTheirKind(string handlers, Type kind)
+        {
+            Process process = ProcessXml.Reload("<listener action=\"start\" when=\"after\">" + handlers + "</listener>");
+
+            Assert.IsType(kind, process.Listeners[0].Handlers.Last());
         }
     }
 }

@@ -1043,6 +1043,16 @@ namespace VALRELIO.Workflow.Process.Parsers
                 return "advanceRuleHandler";
             }
 
+            if (obj is ApprovalRuleHandler)
+            {
+                return "approvalRuleHandler";
+            }
+
+            if (obj is VoteRuleHandler)
+            {
+                return "voteRuleHandler";
+            }
+
             if (obj is BackRuleHandler)
             {
                 return "backRuleHandler";
@@ -1186,6 +1196,11 @@ namespace VALRELIO.Workflow.Process.Parsers
             if (obj is TipsHandler)
             {
                 return "tipsHandler";
+            }
+
+            if (obj is TipsRuleHandler)
+            {
+                return "tipsRuleHandler";
             }
             #endregion
 

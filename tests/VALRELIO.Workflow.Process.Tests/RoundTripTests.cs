@@ -25,6 +25,7 @@ namespace VALRELIO.Workflow.Process.Tests
         [InlineData("<approvalRuleHandler/>", typeof(ApprovalRuleHandler))]
         [InlineData("<voteRuleHandler/>", typeof(VoteRuleHandler))]
         [InlineData("<tipsRuleHandler/>", typeof(TipsRuleHandler))]
+        [InlineData("<ccRuleHandler><ccRule name=\"cc\"/></ccRuleHandler>", typeof(CCRuleHandler))]
         public void ListenerHandlersKeepTheirKind(string handlers, Type kind)
         {
             Process process = ProcessXml.Reload("<listener action=\"start\" when=\"after\">" + handlers + "</listener>");

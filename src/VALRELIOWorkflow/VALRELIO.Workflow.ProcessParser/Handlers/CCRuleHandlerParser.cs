@@ -8,7 +8,7 @@ namespace VALRELIO.Workflow.Process.Parsers.Handlers
         #region Public Methods
         protected override object DoCreateObject()
         {
-            return new CCRuleHandlerParser();
+            return new CCRuleHandler();
         }
         protected override void DoParseAttribute()
         {

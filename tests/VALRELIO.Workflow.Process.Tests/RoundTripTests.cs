@@ -26,6 +26,7 @@ namespace VALRELIO.Workflow.Process.Tests
         [InlineData("<voteRuleHandler/>", typeof(VoteRuleHandler))]
         [InlineData("<tipsRuleHandler/>", typeof(TipsRuleHandler))]
         [InlineData("<ccRuleHandler><ccRule name=\"cc\"/></ccRuleHandler>", typeof(CCRuleHandler))]
+        [InlineData("<triggerActionHandler action=\"go\"><namedValue name=\"n\" value=\"v\"/></triggerActionHandler>", typeof(TriggerActionHandler))]
         public void ListenerHandlersKeepTheirKind(string handlers, Type kind)
         {
             Process process = ProcessXml.Reload("<listener action=\"start\" when=\"after\">" + handlers + "</listener>");

@@ -18,6 +18,7 @@ namespace VALRELIO.Workflow.Process.Parsers.Handlers
             base.DoParseAttribute();
 
             IParser actionParser = new TriggerActionParser();
+            actionParser.Factory = Factory;
             actionParser.Object = TriggerActionHandler.Action;
             actionParser.XMLToObject(_content);
         }
@@ -27,6 +28,7 @@ namespace VALRELIO.Workflow.Process.Parsers.Handlers
             base.DoSerialize();
 
             IParser actionParser = new TriggerActionParser();
+            actionParser.Factory = Factory;
             actionParser.Object = TriggerActionHandler.Action;
             actionParser.ObjectToXML(_content);
         }

@@ -54,7 +54,7 @@ namespace VALRELIO.Workflow.Process.Parsers
             {
                 DoSerializeObject(Listener.Condition, "condition");
             }
-            DoSerializeList<Workflow.Common.Actions.IHandler>(Listener.Handlers);
+            DoSerializeList2<Workflow.Common.Actions.IHandler>(Listener.Handlers);
         }
 
         public override void Clear()

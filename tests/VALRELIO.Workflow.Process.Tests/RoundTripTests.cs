@@ -27,6 +27,7 @@ namespace VALRELIO.Workflow.Process.Tests
         [InlineData("<tipsRuleHandler/>", typeof(TipsRuleHandler))]
         [InlineData("<ccRuleHandler><ccRule name=\"cc\"/></ccRuleHandler>", typeof(CCRuleHandler))]
         [InlineData("<triggerActionHandler action=\"go\"><namedValue name=\"n\" value=\"v\"/></triggerActionHandler>", typeof(TriggerActionHandler))]
+        [InlineData("<scriptHandler script=\"a()\"/><serviceHandler service=\"S\" method=\"m\"/>", typeof(ServiceHandler))]
         public void ListenerHandlersKeepTheirKind(string handlers, Type kind)
         {
             Process process = ProcessXml.Reload("<listener action=\"start\" when=\"after\">" + handlers + "</listener>");

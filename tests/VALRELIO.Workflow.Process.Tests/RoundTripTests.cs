@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using VALRELIO.Workflow.Process.Handlers;
+using VALRELIO.Workflow.Process.Tasks;
 using Xunit;
 
 namespace VALRELIO.Workflow.Process.Tests
@@ -33,6 +34,20 @@ namespace VALRELIO.Workflow.Process.Tests
             Process process = ProcessXml.Reload("<listener action=\"start\" when=\"after\">" + handlers + "</listener>");
 
             Assert.IsType(kind, process.Listeners[0].Handlers.Last());
+        }
+
+        [Theory]
+        [InlineData("handlerTask", typeof(HandlerTask))]
+        [InlineData("mailTask", typeof(MailTask))]
+        [InlineData("sendTask", typeof(SendTask))]
+        [InlineData("receiveTask", typeof(ReceiveTask))]
+        public void HandlerTasksKeepTheirKindAndHandler(string element, Type kind)
+        {
+            Process process = ProcessXml.Reload(string.Format("<{0} id=\"t\"><scriptHandler script=\"run()\"/></{0}>", element));
+
+            var task = process.TryGetNodeByID<HandlerTask>("t");
+            Assert.IsType(kind, task);
+            Assert.Equal("run()", Assert.IsType<ScriptHandler>(task.Handler).Script.ScriptString);
         }
     }
 }

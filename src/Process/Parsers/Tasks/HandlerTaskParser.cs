@@ -25,6 +25,10 @@ namespace VALRELIO.Workflow.Process.Parsers.Tasks
         protected override void DoSerialize()
         {
             base.DoSerialize();            
+            if (_object is HandlerTask && HandlerTask.Handler != null)
+            {
+                DoSerializeObject(HandlerTask.Handler);
+            }
         }
         
         public VALRELIO.Workflow.Process.Tasks.HandlerTask HandlerTask

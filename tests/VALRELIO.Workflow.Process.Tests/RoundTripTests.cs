@@ -41,6 +41,8 @@ namespace VALRELIO.Workflow.Process.Tests
         [InlineData("mailTask", typeof(MailTask))]
         [InlineData("sendTask", typeof(SendTask))]
         [InlineData("receiveTask", typeof(ReceiveTask))]
+        [InlineData("icuTask", typeof(ICUTask))]
+        [InlineData("messageTask", typeof(MessageTask))]
         public void HandlerTasksKeepTheirKindAndHandler(string element, Type kind)
         {
             Process process = ProcessXml.Reload(string.Format("<{0} id=\"t\"><scriptHandler script=\"run()\"/></{0}>", element));

@@ -1010,11 +1010,6 @@ namespace VALRELIO.Workflow.Process.Parsers
                 return "mailTask";
             }
 
-            if (obj is HandlerTask)
-            {
-                return "handlerTask";
-            }
-
             if (obj is ScriptTask)
             {
                 return "scriptTask";
@@ -1033,6 +1028,16 @@ namespace VALRELIO.Workflow.Process.Parsers
             if (obj is BusinessRuleTask)
             {
                 return "businessRuleTask";
+            }
+
+            if (obj is MessageTask)
+            {
+                return "messageTask";
+            }
+
+            if (obj is HandlerTask)
+            {
+                return "handlerTask";
             }
             #endregion
 

@@ -43,6 +43,7 @@ namespace VALRELIO.Workflow.Process.Tests
         [InlineData("receiveTask", typeof(ReceiveTask))]
         [InlineData("icuTask", typeof(ICUTask))]
         [InlineData("messageTask", typeof(MessageTask))]
+        [InlineData("businessRuleTask", typeof(BusinessRuleTask))]
         public void HandlerTasksKeepTheirKindAndHandler(string element, Type kind)
         {
             Process process = ProcessXml.Reload(string.Format("<{0} id=\"t\"><scriptHandler script=\"run()\"/></{0}>", element));

@@ -2,7 +2,7 @@ using VALRELIO.Workflow.Process.Tasks;
 
 namespace VALRELIO.Workflow.Process.Parsers.Tasks
 {
-    public class BusinessRuleTaskParser : TaskUnitParser
+    public class BusinessRuleTaskParser : HandlerTaskParser
     {
         protected override object DoCreateObject()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using VALRELIO.Workflow.Process.Handlers;
+using VALRELIO.Workflow.Process.Rules;
 using VALRELIO.Workflow.Process.Tasks;
 using Xunit;
 
@@ -51,6 +52,14 @@ namespace VALRELIO.Workflow.Process.Tests
             var task = process.TryGetNodeByID<HandlerTask>("t");
             Assert.IsType(kind, task);
             Assert.Equal("run()", Assert.IsType<ScriptHandler>(task.Handler).Script.ScriptString);
+        }
+
+        [Fact]
+        public void KeepsAZeroFinishRate()
+        {
+            Process process = ProcessXml.Reload("<userTask id=\"t\"><userRule name=\"r\" finishRate=\"0\"/></userTask>");
+
+            Assert.Equal(0, ((UserRule)process.TryGetNodeByID<UserTask>("t").UserRules[0]).FinishRage);
         }
     }
 }

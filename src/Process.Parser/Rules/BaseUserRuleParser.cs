@@ -114,7 +114,7 @@ namespace VALRELIO.Workflow.Process.Parsers.Rules
             base.DoSerialize();
             _content.SetAttributeStringValue("executeMode", BaseUserRule2.ExecuteMode, "");
             _content.SetAttributeStringValue("preemptMode", BaseUserRule2.PreemptMode, "");
-            _content.SetAttributeIntValue("finishRate", BaseUserRule2.FinishRage, 0);
+            _content.SetAttributeIntValue("finishRate", BaseUserRule2.FinishRage, 100);
 
             if (BaseUserRule2.Calendar.HaveLimit || BaseUserRule2.Calendar.HaveWarning)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using VALRELIO.Workflow.Process.Activities;
 using VALRELIO.Workflow.Process.Handlers;
 using VALRELIO.Workflow.Process.Rules;
 using VALRELIO.Workflow.Process.Tasks;
@@ -60,6 +61,19 @@ namespace VALRELIO.Workflow.Process.Tests
             Process process = ProcessXml.Reload("<userTask id=\"t\"><userRule name=\"r\" finishRate=\"0\"/></userTask>");
 
             Assert.Equal(0, ((UserRule)process.TryGetNodeByID<UserTask>("t").UserRules[0]).FinishRage);
+        }
+
+        [Fact]
+        public void SubProcessKeepsItsPropertiesAttributesSubscribersAndTriggers()
+        {
+            Process process = ProcessXml.Reload(
+                "<subProcess id=\"s\"><property id=\"q\" name=\"q\"/><attribute id=\"a\" name=\"a\"/><subscriber ref=\"r\"/><trigger action=\"t\"/></subProcess>");
+
+            var subProcess = process.TryGetNodeByID<SubProcess>("s");
+            Assert.Equal("q", Assert.Single(subProcess.Properties).ID);
+            Assert.Equal("a", Assert.Single(subProcess.Attributes).ID);
+            Assert.Equal("r", Assert.Single(subProcess.Subscribers).Ref);
+            Assert.Equal("t", Assert.Single(subProcess.Triggers).Action);
         }
     }
 }

@@ -219,7 +219,7 @@ namespace VALRELIO.Workflow.Process.Parsers.Activities
                 SubProcess.Names.AddObject(keyValuePair.Value);
             }
             SubProcess.Range.Names.Clear();
-            base.DoParseChildren(new string[] { "multiInstance", "advanceRule", "entity", "listener" });
+            base.DoParseChildren(new string[] { "multiInstance", "advanceRule", "entity", "listener", "property", "attribute", "subscriber", "trigger" });
 
         }
 

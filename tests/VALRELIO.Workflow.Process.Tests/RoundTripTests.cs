@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using System.Xml.Linq;
 using VALRELIO.Workflow.Process.Activities;
+using VALRELIO.Workflow.Process.Gatewaies;
 using VALRELIO.Workflow.Process.Handlers;
 using VALRELIO.Workflow.Process.Rules;
 using VALRELIO.Workflow.Process.Tasks;
@@ -22,6 +24,24 @@ namespace VALRELIO.Workflow.Process.Tests
             Assert.Equal(first.GetSelfTransitions().Select(t => t.SourceID + ">" + t.TargetID), second.GetSelfTransitions().Select(t => t.SourceID + ">" + t.TargetID));
             Assert.Equal(first.Orgs.Select(o => o.Value), second.Orgs.Select(o => o.Value));
             Assert.Equal(first.Urgers.Select(u => u.Name + "=" + u.Value), second.Urgers.Select(u => u.Name + "=" + u.Value));
+        }
+
+        /// <summary>
+        /// Data/All.xml holds every element kind the parser factory knows, written the way the parsers save it.
+        /// </summary>
+        [Fact]
+        public void EveryElementKindSavesAsItWasReadAndLoadsBackTheSame()
+        {
+            string xml = ProcessXml.ReadData("All.xml");
+            Process process = ProcessXml.Load(xml);
+            string saved = ProcessXml.Save(process);
+
+            Assert.Equal(XDocument.Parse(xml).ToString(), saved);
+            Assert.Equal(saved, ProcessXml.Save(ProcessXml.Load(saved)));
+            Assert.Equal("Tout", process.Names.GetValue("fr-FR"));
+            Assert.IsType<MessageTask>(process.TryGetUnitByID("message"));
+            Assert.Same(process.TryGetUnitByID("user"), process.TryGetNodeByID<ConditionGateway>("cgw").TrueUnit);
+            Assert.Same(process.TryGetUnitByID("e2"), process.TryGetSequenceFlowByID("sf").Target);
         }
 
         [Theory]

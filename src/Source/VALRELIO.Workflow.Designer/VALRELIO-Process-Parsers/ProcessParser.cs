@@ -159,6 +159,7 @@ namespace VALRELIO.Workflow.Process.Parsers
             _content.SetAttributeStringValue("modifyTime", ProcessObject.ModifyTime, "");
 
             DoSerializeList(ProcessObject.Orgs, "org", true);
+            DoSerializeList(ProcessObject.Urgers, "urger", true);
         }
 
         protected virtual IParser DoCreateParser(string elementName)
@@ -329,6 +330,8 @@ namespace VALRELIO.Workflow.Process.Parsers
                 case "controller":
                     parser = new ExecutorParser();
                     break;
+                case "creator":
+                case "modifier":
                 case "org":
                     parser = new ExecutorParser();
                     break;
@@ -1007,11 +1010,6 @@ namespace VALRELIO.Workflow.Process.Parsers
                 return "mailTask";
             }
 
-            if (obj is HandlerTask)
-            {
-                return "handlerTask";
-            }
-
             if (obj is ScriptTask)
             {
                 return "scriptTask";
@@ -1031,6 +1029,16 @@ namespace VALRELIO.Workflow.Process.Parsers
             {
                 return "businessRuleTask";
             }
+
+            if (obj is MessageTask)
+            {
+                return "messageTask";
+            }
+
+            if (obj is HandlerTask)
+            {
+                return "handlerTask";
+            }
             #endregion
 
             #region Handler
@@ -1038,6 +1046,16 @@ namespace VALRELIO.Workflow.Process.Parsers
             if (obj is AdvanceRuleHandler)
             {
                 return "advanceRuleHandler";
+            }
+
+            if (obj is ApprovalRuleHandler)
+            {
+                return "approvalRuleHandler";
+            }
+
+            if (obj is VoteRuleHandler)
+            {
+                return "voteRuleHandler";
             }
 
             if (obj is BackRuleHandler)
@@ -1183,6 +1201,11 @@ namespace VALRELIO.Workflow.Process.Parsers
             if (obj is TipsHandler)
             {
                 return "tipsHandler";
+            }
+
+            if (obj is TipsRuleHandler)
+            {
+                return "tipsRuleHandler";
             }
             #endregion
 

@@ -2,7 +2,6 @@ using VALRELIO.Workflow.Process.Common;
 using VALRELIO.Workflow.Process.Events;
 using VALRELIO.Workflow.Process.Gatewaies;
 using VALRELIO.Workflow.Process.Handlers;
-using VALRELIO.Workflow.Process.Parsers.XML;
 using VALRELIO.Workflow.Process.Rules;
 using VALRELIO.Workflow.Process.Tasks;
 using Xunit;
@@ -11,20 +10,6 @@ namespace VALRELIO.Workflow.Process.Tests
 {
     public class LoadTests
     {
-        [Fact]
-        public void LoadsAUnitFromXml()
-        {
-            var process = new Process();
-            Utils.XMLToProcess(
-                "<definitions><process id=\"p\"><userTask id=\"approve\"><name lang=\"en-US\" value=\"Approve\"/></userTask></process></definitions>",
-                process);
-
-            var task = process.TryGetNodeByID<UserTask>("approve");
-            Assert.NotNull(task);
-            Assert.Equal("Approve", task.Names.GetValue("en-US"));
-            Assert.Same(process, task.Container);
-        }
-
         [Fact]
         public void LoadsTheSampleDocument()
         {

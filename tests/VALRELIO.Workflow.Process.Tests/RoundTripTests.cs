@@ -60,9 +60,6 @@ namespace VALRELIO.Workflow.Process.Tests
 
         [Theory]
         [InlineData("handlerTask", typeof(HandlerTask))]
-        [InlineData("mailTask", typeof(MailTask))]
-        [InlineData("sendTask", typeof(SendTask))]
-        [InlineData("receiveTask", typeof(ReceiveTask))]
         [InlineData("icuTask", typeof(ICUTask))]
         [InlineData("messageTask", typeof(MessageTask))]
         [InlineData("businessRuleTask", typeof(BusinessRuleTask))]

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using VALRELIO.Runtime.Validation;
 using VALRELIO.Workflow.Process.Common;
-using VALRELIO.Workflow.Process.Parsers.XML;
 using VALRELIO.Workflow.Process.Validators;
 using Xunit;
 
@@ -16,9 +14,7 @@ namespace VALRELIO.Workflow.Process.Tests
         private static Process Load(string file)
         {
             CultureInfo.CurrentUICulture = new CultureInfo("en-US");
-            var process = new Process();
-            Utils.XMLToProcess(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", file)), process);
-            return process;
+            return ProcessXml.Load(ProcessXml.ReadData(file));
         }
 
         private static List<string> Faults(ProcessValidationResults results)
@@ -29,7 +25,7 @@ namespace VALRELIO.Workflow.Process.Tests
         [Fact]
         public void ValidateReportsEachFaultByPathAndMessage()
         {
-            var results = ProcessValidation.Validate(Load("faulty.xml"), ProcessValidationType.System);
+            var results = ProcessValidation.Validate(Load("Faulty.xml"), ProcessValidationType.System);
 
             Assert.False(results.IsValid);
             Assert.Equal(new[]
@@ -48,7 +44,7 @@ namespace VALRELIO.Workflow.Process.Tests
         [Fact]
         public void CompleteProcessIsValid()
         {
-            var results = ProcessValidation.Validate(Load("complete.xml"), ProcessValidationType.System);
+            var results = ProcessValidation.Validate(Load("Complete.xml"), ProcessValidationType.System);
 
             Assert.True(results.IsValid, results.ToFullString());
             Assert.Equal(0, results.Count);
@@ -57,7 +53,7 @@ namespace VALRELIO.Workflow.Process.Tests
         [Fact]
         public void NodeLevelValidationReportsOnlyThatNodeUnderItsPath()
         {
-            var process = Load("faulty.xml");
+            var process = Load("Faulty.xml");
 
             var results = ProcessValidation.Validate(process.GetUnitByID("orphan"), ProcessValidationType.SaveProcessDialog);
 

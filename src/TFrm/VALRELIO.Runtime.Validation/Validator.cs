@@ -8,12 +8,10 @@ namespace VALRELIO.Runtime.Validation
     public abstract class Validator
     {
         private string _messageTemplate;
-        private string _tag;
 
         protected Validator(string messageTemplate, string tag)
         {
             _messageTemplate = messageTemplate;
-            _tag = tag;
         }
 
         /// <summary>
@@ -29,22 +27,6 @@ namespace VALRELIO.Runtime.Validation
         /// 未指定提示模板时使用的模板
         /// </summary>
         protected abstract string DefaultMessageTemplate { get; }
-
-        /// <summary>
-        /// 提示模板
-        /// </summary>
-        public string MessageTemplate
-        {
-            get { return _messageTemplate ?? DefaultMessageTemplate; }
-        }
-
-        /// <summary>
-        /// 标记
-        /// </summary>
-        public string Tag
-        {
-            get { return _tag; }
-        }
 
         /// <summary>
         /// 校验对象，返回校验结果
@@ -77,7 +59,7 @@ namespace VALRELIO.Runtime.Validation
         /// </summary>
         protected string GetMessage(object objectToValidate, ValidationURI validationUri, params string[] args)
         {
-            return string.Format(MessageTemplate ?? string.Empty, args);
+            return string.Format(_messageTemplate ?? DefaultMessageTemplate ?? string.Empty, args);
         }
     }
 }

@@ -26,11 +26,6 @@ namespace VALRELIO.Workflow.Common
             get { return PREFIX; }
         }
 
-        public String ErrorCode
-        {
-            get { return _errorCode; }
-        }
-
         public override string Message
         {
             get

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 using VALRELIO.Runtime.Validation.Reflection;
@@ -10,6 +11,9 @@ namespace VALRELIO.Runtime.Validation
     /// </summary>
     public static class ValidationFactory
     {
+        // 类型校验器只由特性决定，按类型缓存，避免每校验一个对象都重新反射
+        private static readonly ConcurrentDictionary<Type, Validator> _validators = new ConcurrentDictionary<Type, Validator>();
+
         /// <summary>
         /// 生成属性校验结果路径
         /// </summary>
@@ -25,7 +29,7 @@ namespace VALRELIO.Runtime.Validation
         /// </summary>
         public static Validator CreateValidator(Type targetType, string ruleset)
         {
-            return new TypeValidator(targetType);
+            return _validators.GetOrAdd(targetType, type => new TypeValidator(type));
         }
 
         private static List<Validator> CreateValidators(MemberInfo member, Type targetType)

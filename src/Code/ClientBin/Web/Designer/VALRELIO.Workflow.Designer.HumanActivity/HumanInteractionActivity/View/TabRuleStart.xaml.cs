@@ -84,6 +84,7 @@ namespace VALRELIO.Workflow.Designer
             controlCalendar.IsEnabled = isEnable;
             if (isClear)
             {
+                currentSelRule = null;
                 txtCondition.Text = "";
                 controlTopics.Text = "";
                 comPriority.SelectedItem = null;
@@ -407,17 +408,7 @@ namespace VALRELIO.Workflow.Designer
         private Dictionary<string, object> GetDicValidaTab()
         {
             Dictionary<string, object> resultDic = new Dictionary<string, object>();
-            string Urlkey = "currentSelRule.ObjectPath\\Calendar.Mode";
-            resultDic.Add(Urlkey, this.tbCalendar);
-            Urlkey = "currentSelRule.ObjectPath\\Calendar.LimitDay";
-            resultDic.Add(Urlkey, this.tbCalendar);
-            Urlkey = "currentSelRule.ObjectPath\\Calendar.LimitHour";
-            resultDic.Add(Urlkey, this.tbCalendar);
-            Urlkey = "currentSelRule.ObjectPath\\Calendar.WarningDay";
-            resultDic.Add(Urlkey, this.tbCalendar);
-            Urlkey = "currentSelRule.ObjectPath\\Calendar.WarningHour";
-            resultDic.Add(Urlkey, this.tbCalendar);
-            Urlkey = "currentSelRule.ObjectPath\\Calendar.Tips";
+            string Urlkey = currentSelRule.Calendar.ObjectPath;
             resultDic.Add(Urlkey, this.tbCalendar);
 
             Urlkey = currentSelRule.PIAttributes.ObjectPath;

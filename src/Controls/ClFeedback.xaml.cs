@@ -65,10 +65,10 @@ namespace VALRELIO.Workflow.Designer
 			   parentNode.Items.Clear();
 
 			   OrgNodeInfo curTreeNode = parentNode.Tag as OrgNodeInfo;
-			   jsonGwr.GetOrgChildren(AfterGetOrgChildren, curTreeNode.ID, RoleKind);
+			   jsonGwr.GetOrgChildren(r => { this.parentNode = parentNode; AfterGetOrgChildren(r); }, curTreeNode.ID, RoleKind);
 		   }
 		   else
-			   jsonGwr.GetOrgChildren(AfterGetOrgChildren, "", RoleKind);
+			   jsonGwr.GetOrgChildren(r => { this.parentNode = null; AfterGetOrgChildren(r); }, "", RoleKind);
 
 		}
 
@@ -127,7 +127,7 @@ namespace VALRELIO.Workflow.Designer
 			   else
 				   this.parentNode.Items.Add(treeViewItem);
 		   }
-		   TreeViewItem tviRootNode = this.roleTreeView.Items[0] as TreeViewItem;
+		   TreeViewItem tviRootNode = this.roleTreeView.Items.Count > 0 ? this.roleTreeView.Items[0] as TreeViewItem : null;
 		   if (tviRootNode != null)
 			   tviRootNode.IsExpanded = true;
 		}

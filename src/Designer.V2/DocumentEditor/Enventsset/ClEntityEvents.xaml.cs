@@ -238,7 +238,10 @@ namespace VALRELIO.Workflow.Designer
                     }
                 }
             }
-            OperationChangeed(selComOperation,selEntityListener);
+            if (selComOperation != null)
+            {
+                OperationChangeed(selComOperation, selEntityListener);
+            }
         }
         /// <summary>
         /// 事件操作发生改变之后，将其对应参数清空，操作值改成要对应
@@ -322,7 +325,12 @@ namespace VALRELIO.Workflow.Designer
         /// </summary>
         private void btnModifyCondition_Click(object sender, RoutedEventArgs e)
         {
-            var selEntityListener = dgEnvents.SelectedItem as EntityListener;
+            var selEntityListener = ((FrameworkElement)sender).DataContext as EntityListener;
+            if (selEntityListener == null)
+            {
+                return;
+            }
+            dgEnvents.SelectedItem = selEntityListener;
             List<TreeNode> list;
             AddTreeNode(selEntityListener,out list);
             DlgEasyExpress = new DlgEasyExpress();
@@ -373,7 +381,12 @@ namespace VALRELIO.Workflow.Designer
         /// </summary>
         private void btnModifyParams_Click(object sender, RoutedEventArgs e)
         {
-            var selevent = dgEnvents.SelectedItem as EntityListener;
+            var selevent = ((FrameworkElement)sender).DataContext as EntityListener;
+            if (selevent == null)
+            {
+                return;
+            }
+            dgEnvents.SelectedItem = selevent;
             EnventOperationParmInit(selevent.Operation);
             DlgEntityEventsOperationParm dlg = new DlgEntityEventsOperationParm();
             //增加左侧树集合

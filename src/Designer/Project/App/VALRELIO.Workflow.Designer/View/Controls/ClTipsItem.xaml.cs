@@ -115,7 +115,7 @@ namespace VALRELIO.Workflow.Designer
             {
                 nextSelectedItem = tempTipsList[nextIndex];
             }
-            else if (tempTipsList.Count >= lastIndex && lastIndex != -1)
+            else if (tempTipsList.Count > lastIndex && lastIndex >= 0)
             {
                 nextSelectedItem = tempTipsList[lastIndex];
             }
@@ -133,6 +133,8 @@ namespace VALRELIO.Workflow.Designer
         private void btnModifyContent_Click(object sender, RoutedEventArgs e)
         {
             TipsItem curItem = this.AttributeGrid.SelectedItem as TipsItem;
+            if (curItem == null)
+                return;
 
             DlgExpressionDialog dialog = new DlgExpressionDialog();
 
@@ -162,6 +164,8 @@ namespace VALRELIO.Workflow.Designer
         private void btnModifyTopics_Click(object sender, RoutedEventArgs e)
         {
             TipsItem curItem = this.AttributeGrid.SelectedItem as TipsItem;
+            if (curItem == null)
+                return;
 
             DlgExpressionDialog dialog = new DlgExpressionDialog();
             dialog.ExpressValue = curItem.Topics;

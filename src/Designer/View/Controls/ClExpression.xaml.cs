@@ -379,7 +379,7 @@ namespace VALRELIO.Workflow.Designer
                     if (srcObj != null && !string.IsNullOrEmpty(srcObj.OppositeEntity))
                     {
                         AppStaticWebRequest webRequest = new AppStaticWebRequest();
-                        webRequest.GetPropertyByEntityFullName(EntityPropertiesChildList, srcObj.OppositeEntity);
+                        webRequest.GetPropertyByEntityFullName(list => { this.parentNode = parentNode; EntityPropertiesChildList(list); }, srcObj.OppositeEntity);
                     }
 
                 }
@@ -452,7 +452,7 @@ namespace VALRELIO.Workflow.Designer
                 this.parentNode.Items.Clear();
                 var treeNode = parentNode.DataContext as TreeNode;
                 webRequest = new AppStaticWebRequest();
-                webRequest.GetPropertyByEntityFullName(EntityPropertiesList, treeNode.FullValueData);
+                webRequest.GetPropertyByEntityFullName(list => { this.parentNode = parentNode; EntityPropertiesList(list); }, treeNode.FullValueData);
             }
         }
 
@@ -546,6 +546,10 @@ namespace VALRELIO.Workflow.Designer
             else
             {
                 BindPropertyEntity();
+            }
+            if (e.Cancelled || e.Error != null)
+            {
+                return;
             }
             var stream = e.Result;
             XmlReader reader = XmlReader.Create(stream);

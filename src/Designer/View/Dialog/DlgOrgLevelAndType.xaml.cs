@@ -78,6 +78,7 @@ namespace VALRELIO.Workflow.Designer
         #region 数据源加载到 数据控件后
         private void dgOrg_LoadingRow(object sender, DataGridRowEventArgs e)
         {
+            e.Row.MouseLeftButtonUp -= new MouseButtonEventHandler(Row_MouseLeftButtonUp);
             e.Row.MouseLeftButtonUp += new MouseButtonEventHandler(Row_MouseLeftButtonUp);
         }
 

@@ -255,7 +255,7 @@ namespace VALRELIO.Workflow.Designer
                 parentTvItem = tviSelected;
                 tviSelected.Items.Clear();
                 AppStaticWebRequest request=new AppStaticWebRequest();
-                request.GetOrgChildren(AfterGetOrgChildrenById, item.ID, "org");
+                request.GetOrgChildren(r => { parentTvItem = tviSelected; AfterGetOrgChildrenById(r); }, item.ID, "org");
                 item.Loaded = true;
             }
 

@@ -45,11 +45,11 @@ namespace VALRELIO.Workflow.Process.Rules
 
                 String s3 = String.Format("doingAction('{0}') || doingAction('{1}')", s, s2);
 
-                if (i == 0) r = s3;
+                if (r.Length == 0) r = s3;
                 else r = String.Format("{0} || {1}", r, s3);
             }
 
-            return r;
+            return r.Length == 0 ? "false" : r;
         }
 
         [ProcessListValidator(false)]

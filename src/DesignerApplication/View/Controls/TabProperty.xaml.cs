@@ -234,7 +234,6 @@ namespace VALRELIO.Workflow.Designer
             //EID
             if (this.PropertyGrid.Columns[0] != null && dgcEID != null)
             {
-                this.PropertyGrid.Columns[0].Visibility = Visibility.Collapsed;
                 elementEID = dgcEID.FindName("txtValida") as TextBox;
                 ValidationExtension.ClearValidationError(elementEID);
                 //显示控制
@@ -338,6 +337,7 @@ namespace VALRELIO.Workflow.Designer
                 return;
             }
 
+            this.PropertyGrid.Columns[0].Visibility = Visibility.Collapsed;
             foreach (var item in this.PropertyGrid.ItemsSource)
             {
                 this.PropertyGridValida(null, item, false);
@@ -361,12 +361,9 @@ namespace VALRELIO.Workflow.Designer
                 return;
             }
             int temp = 1;
-            for (int i = 0; i < ReceivePropertyList.Count; i++)
+            while (ReceivePropertyList.Any(p => p.ID == "property" + temp.ToString()))
             {
-                if (ReceivePropertyList[i].ID == "property" + temp.ToString())
-                {
-                    temp++;
-                }
+                temp++;
             }
             Property addProperty = new Property()
             {
@@ -437,7 +434,7 @@ namespace VALRELIO.Workflow.Designer
             Property property = type.Tag as Property;
             if (property != null && propertyType != null)
             {
-                if (string.IsNullOrEmpty(propertyType.Name))
+                if (string.IsNullOrEmpty(propertyType.Name) || propertyType.Name.Trim().Length == 0)
                 {
                     property.IsInput = false;
                     property.IsOutput = false;
@@ -510,6 +507,9 @@ namespace VALRELIO.Workflow.Designer
                 ReceivePropertyList.Remove(property);
                 this.PropertyGrid.ItemsSource = null;
                 this.PropertyGrid.ItemsSource = ReceivePropertyList;
+
+                Property deleteProperty = EntityAndPropertytransfers.CurrentNodeAndProcessProperty.FirstOrDefault(p => p.ID == property.ID);
+                EntityAndPropertytransfers.CurrentNodeAndProcessProperty.Remove(deleteProperty);
             }
         }
         #endregion

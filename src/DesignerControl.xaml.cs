@@ -395,7 +395,7 @@ namespace VALRELIO.Workflow.Designer
 
             for (int i = 0; i < lstShapeType.Count; i++)
             {
-                PrototypeToolboxItem ptb = shapeCreate.CreateShape(lstShapeType[i], nodeElements != null ? lstShapeName[i] : "", 0, null, null);
+                PrototypeToolboxItem ptb = shapeCreate.CreateShape(lstShapeType[i], i < lstShapeName.Count ? lstShapeName[i] : "", 0, null, null);
                 if (ptb != null)
                 {
                     systemToolBar.Items.Add(ptb);

@@ -335,7 +335,17 @@ namespace VALRELIO.Workflow.Designer
         {
             if (SrcSubscribers == null || TempSubscriberLst == null)
                 return false;
+            var others = new List<Subscriber>();
+            foreach (var obj in SrcSubscribers)
+            {
+                if (obj.Ref != AppStatic.ModuleFullCode)
+                    others.Add(obj);
+            }
             SrcSubscribers.Clear();
+            foreach (var obj in others)
+            {
+                SrcSubscribers.Add(obj);
+            }
             foreach (var temp in TempSubscriberLst)
             {
                 if (!string.IsNullOrEmpty(temp.Subscriber.Action))

@@ -190,6 +190,11 @@ namespace VALRELIO.Workflow.Designer
 
         private void btnAddEvent_Click(object sender, RoutedEventArgs e)
         {
+            if (TempListenerLst == null)
+            {
+                TempListenerLst = new ObservableCollection<ListenerTemp>();
+                this.dgEnvents.ItemsSource = TempListenerLst;
+            }
             ListenerTemp temp = new ListenerTemp();
             temp.Listener = new Listener();
             temp.Listener.Action = this.EventName;

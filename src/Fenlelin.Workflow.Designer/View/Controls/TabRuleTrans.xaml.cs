@@ -536,6 +536,7 @@ namespace VALRELIO.Workflow.Designer
         {
             this.btnDel.IsEnabled = this.comRules.SelectedItem == null ? false : true;
             if (isSaveCurrent) SaveCurrent();
+            currentSelRule = null;
             isSaveCurrent = true;
             if (this.comRules.SelectedItem == null)
             {

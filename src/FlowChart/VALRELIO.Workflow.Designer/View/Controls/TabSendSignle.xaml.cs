@@ -168,6 +168,7 @@ namespace VALRELIO.Workflow.Designer
         private void btnModifyValueData_Click(object sender, RoutedEventArgs e)
         {
             var selectedUserRule = gdParam.SelectedItem as SignalParameter;
+            if (selectedUserRule == null) return;
             var dialog = new DlgExpressionDialog();
             dialog.ExpressValue = selectedUserRule.Value;
             dialog.DoBackValue += dialog_DoBackValue;

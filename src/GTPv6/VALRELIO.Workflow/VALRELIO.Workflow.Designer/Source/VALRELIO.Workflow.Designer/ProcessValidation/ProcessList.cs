@@ -320,7 +320,8 @@ namespace VALRELIO.Workflow.Process.Validators
                 if (!IgnoreObjectPathName)
                 {
 
-                    p = ProcessValidationNameResources.GetNameResources(((PropertyInfo)Owner.GetType().GetProperty(MemberName)).DeclaringType.FullName + "." + MemberName);
+                    PropertyInfo pi = (Owner == null || MemberName == null) ? null : Owner.GetType().GetProperty(MemberName);
+                    p = pi == null ? null : ProcessValidationNameResources.GetNameResources(pi.DeclaringType.FullName + "." + MemberName);
                     p = string.IsNullOrEmpty(p) ? MemberName : p == ProcessPath.ProcessPathNull ? "" : p;//注意：必须给为空的属性一个资源“null”
 
                 }

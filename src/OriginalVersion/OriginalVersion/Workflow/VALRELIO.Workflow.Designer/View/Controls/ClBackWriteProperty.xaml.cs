@@ -84,6 +84,8 @@ namespace VALRELIO.Workflow.Designer
     private void btnModifyContent_Click(object sender, RoutedEventArgs e)
     {
       var selectedProperty = dgProperty.SelectedItem as Property;
+      if (selectedProperty == null)
+        return;
       DlgExpressionDialog dialog = new DlgExpressionDialog();
       dialog.DoBackValue += dialog_DoBackValue;
       dialog.ExpressValue = selectedProperty.Value;

@@ -76,6 +76,7 @@ namespace VALRELIO.Workflow.Designer
     }
     private void dgProperty_LoadingRow(object sender, DataGridRowEventArgs e)
     {
+        e.Row.MouseLeftButtonUp -= new MouseButtonEventHandler(Row_MouseLeftButtonUp);
         e.Row.MouseLeftButtonUp += new MouseButtonEventHandler(Row_MouseLeftButtonUp);
 
     }

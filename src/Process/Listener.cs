@@ -94,6 +94,11 @@ namespace VALRELIO.Workflow.Process
             get
             {
                 string action = this.Action;
+                if (string.IsNullOrEmpty(action))
+                {
+                    return false;
+                }
+
                 if (action.Equals("advance"))
                 {
                     return true;

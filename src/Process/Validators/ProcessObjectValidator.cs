@@ -52,7 +52,7 @@ namespace VALRELIO.Workflow.Process.Validators
 
                var subValidator = ValidationFactory.CreateValidator(objType, _ruleSet);
 
-               subValidator.Validate(objectToValidate, validationUri, validationResults);
+               subValidator.Validate(objValidate, validationUri, validationResults);
                 
             }
         }

@@ -74,7 +74,7 @@ namespace VALRELIO.Workflow.Process.Validators
                          {
                              if (nodeProperty.ID == processProp.ID)
                              {
-                                 errorPropertys.Add(nodeProperty, processProp);
+                                 errorPropertys[nodeProperty] = processProp;
                              }
                          }
                      }

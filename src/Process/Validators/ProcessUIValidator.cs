@@ -84,7 +84,7 @@ namespace VALRELIO.Workflow.Process.Validators
                     return true;
                 }
 
-                return CheckParentProcess(parent.Container);
+                return CheckParentProcess(parent);
             }
 
             return true;

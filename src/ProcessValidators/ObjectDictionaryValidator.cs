@@ -158,7 +158,7 @@ namespace VALRELIO.Workflow.Process.Validators
                             }
                         }
 
-                        if (_dictionaryType == DictionaryValidatorType.Value || _dictionaryType == DictionaryValidatorType.KeyAndValue)
+                        if ((_dictionaryType == DictionaryValidatorType.Value || _dictionaryType == DictionaryValidatorType.KeyAndValue) && coll[k] != null)
                         {
                             IOwnerAware v = coll[k] as IOwnerAware;
                             clonedValidationUri.Key = ProcessValidation.GetObjectPath(v, "");
@@ -410,7 +410,7 @@ namespace VALRELIO.Workflow.Process.Validators
 
             if (feedObject != null)
             {
-                object v = null;
+                object v = feedObject;
                 string[] ks = _propertyKey.Split('.');
                 IOwnerAware ownerAwareObject = null;
                 if (feedObject is IOwnerAware)
@@ -428,7 +428,7 @@ namespace VALRELIO.Workflow.Process.Validators
                 for (int i = 0; i < ks.Length; i++)
                 {
                     if (v == null)
-                        v = objectToValidate;
+                        break;
 
                     System.Reflection.PropertyInfo p = v.GetType().GetProperty(ks[i]);
 

@@ -361,6 +361,10 @@ namespace VALRELIO.Workflow.Process.Validators
             }
 
             List<SequenceFlow> elements = feedObject as List<SequenceFlow>;
+            if (elements == null)
+            {
+                return;
+            }
 
             bool bExist = true;
             //两两进行比较是否有冲突

@@ -124,7 +124,6 @@ namespace VALRELIO.Workflow.Designer
             if (dgAttribute.Columns[0] != null && frsObjectPath != null)
             {
                 
-                dgAttribute.Columns[0].Visibility = Visibility.Collapsed;
                 txtValidaObjectPath = frsObjectPath.FindName("txtValida") as TextBox;
                 txtValidaObjectPath.ClearValidationError();
                 txtValidaObjectPath.Background = new SolidColorBrush(System.Windows.Media.Colors.Red);
@@ -190,6 +189,10 @@ namespace VALRELIO.Workflow.Designer
             {
                 return;
             }
+            if (dgAttribute.Columns[0] != null)
+            {
+                dgAttribute.Columns[0].Visibility = Visibility.Collapsed;
+            }
             foreach (var item in dgAttribute.ItemsSource)
             {
                 AttributeValida(null, item, false);
@@ -236,6 +239,7 @@ namespace VALRELIO.Workflow.Designer
                 if (tempAttributeList[i].ID == "attribute" + count.ToString())
                 {
                     count++;
+                    i = -1;
                 }
             }
             Attribute attribute = new Attribute

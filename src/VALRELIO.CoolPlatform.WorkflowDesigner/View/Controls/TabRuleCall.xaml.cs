@@ -125,6 +125,8 @@ namespace VALRELIO.Workflow.Designer
 
             if (isClear)
             {
+                CallActivityRule keepRule = currentSelRule;
+                currentSelRule = null;
                 txtCondition.Text = "";
                 controlTopics.Text = "";
                 comPriority.SelectedItem = null;
@@ -138,6 +140,7 @@ namespace VALRELIO.Workflow.Designer
                 controlGridTaskAttribute.SrcData = null;
                 ///工作日历
                 controlCalendar.SrcCalendar = null;
+                currentSelRule = keepRule;
             }
         }
 

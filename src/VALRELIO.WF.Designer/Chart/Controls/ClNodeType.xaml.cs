@@ -36,6 +36,7 @@ namespace VALRELIO.Workflow.Designer
                 return;
             }
 
+            Visibility = Visibility.Visible;
             cbNodeType.ItemsSource = lst;
             cbNodeType.DisplayMemberPath = "Alias";
 

@@ -35,7 +35,7 @@ namespace VALRELIO.Workflow.Process.Parsers.Common
             {
                 parser = new ExecutorParser();
             }
-            else if( name.Equals("parameter"))
+            else if( name.Equals("parameter") || name.Equals("executorParameter"))
             {
                 parser = new ExecutorParameterParser();
             }

@@ -110,7 +110,7 @@ namespace VALRELIO.Workflow.Designer.Common
             TimeSpan s = new TimeSpan(nextTickTime.Ticks);
             TimeSpan h = new TimeSpan(DateTime.Now.Ticks);
             TimeSpan t = s.Subtract(h);
-            periodForLastTick = (long)t.TotalMilliseconds;
+            periodForLastTick = Math.Max(0L, (long)t.TotalMilliseconds);
         }
 
         public void ChangePeriod(long period)

@@ -419,7 +419,10 @@ public partial class DesignerViewModel : DesignerBaseViewModel
                     {
                         return strXml;
                     }
-                    strXml = strXml.Replace(strName, AppStatic.ModuleFullCode.Replace("&", "&amp;"));
+                    if (!String.IsNullOrEmpty(strName))
+                    {
+                        strXml = strXml.Replace(strName, AppStatic.ModuleFullCode.Replace("&", "&amp;"));
+                    }
                 }
             }
         }
@@ -446,7 +449,7 @@ public partial class DesignerViewModel : DesignerBaseViewModel
                     var strs = strName.Split('.');
                     string sOldEntityId = strs[strs.Length - 1];
                     if (AppStatic.BizComponent != null && AppStatic.BizComponent.MasterEntity != null
-                        && AppStatic.BizComponent.MasterEntity.Name != strName)
+                        && AppStatic.BizComponent.MasterEntity.Name != strName && !String.IsNullOrEmpty(strName))
                     {
                         strXml = strXml.Replace(strName, AppStatic.BizComponent.MasterEntity.Name.Replace("&","&amp;"));
 
@@ -472,7 +475,7 @@ public partial class DesignerViewModel : DesignerBaseViewModel
                     var iEndIndex = strTitle.IndexOf(strEnd);
                     var strAlias = strTitle.Substring(0, iEndIndex);
                     if (AppStatic.BizComponent != null && AppStatic.BizComponent.MasterEntity != null
-                        && AppStatic.BizComponent.MasterEntity.Alias != strAlias)
+                        && AppStatic.BizComponent.MasterEntity.Alias != strAlias && !String.IsNullOrEmpty(strAlias))
                     {
                         strXml = strXml.Replace("\"" + strAlias + "\"", "\"" + AppStatic.BizComponent.MasterEntity.Alias.Replace("&","&amp;") + "\"");
                     }

@@ -30,7 +30,7 @@ namespace VALRELIO.Workflow.Process.Common
             {
                 get 
                 {
-                    return Value.Contains("ByTE") || Value.Contains("ByTaskExecutor") || Value.Contains("ByExecutor") || Value.Contains("ByPerson") || Value.Contains("ByOrg") || Value.Contains("ByUser"); 
+                    return Value != null && (Value.Contains("ByTE") || Value.Contains("ByTaskExecutor") || Value.Contains("ByExecutor") || Value.Contains("ByPerson") || Value.Contains("ByOrg") || Value.Contains("ByUser")); 
                 }
             }
 

@@ -449,6 +449,7 @@ namespace VALRELIO.Workflow.Process
             {
                 isFirst = true;
                 endUnit = endUnits[i];
+                int passedCount = passedUnits != null ? passedUnits.Count : 0;
 
                 for (int j = 0; j < listAllPassedUnits.Count; j++)
                 {
@@ -472,6 +473,11 @@ namespace VALRELIO.Workflow.Process
                 if (isFirst)
                 {
                     return endUnit;
+                }
+
+                if (passedUnits != null)
+                {
+                    passedUnits.RemoveRange(passedCount, passedUnits.Count - passedCount);
                 }
             }
 

@@ -633,6 +633,7 @@ namespace VALRELIO.Workflow.Designer
                 SaveCurrent();
             }
             isSaveCurrent = true;
+            currentSelRule = null;
 
 
             if (this.comRules.SelectedItem != null)

@@ -725,10 +725,10 @@ namespace VALRELIO.Workflow.Designer
         }
         private void GetTemplatePageList_After(object obj)
         {
-            List<VALRELIO.Workflow.Biz.Processes.JsonDataType.TemplateObject.TemplateResult> result = TryDeserializeObject<List<VALRELIO.Workflow.Biz.Processes.JsonDataType.TemplateObject.TemplateResult>>(obj);
+            VALRELIO.Workflow.Biz.Processes.JsonDataType.TemplateObject.PagerTemplate result = TryDeserializeObject<VALRELIO.Workflow.Biz.Processes.JsonDataType.TemplateObject.PagerTemplate>(obj);
             if (GetTemplatePageList_AfterResponseAction != null)
             {
-                GetTemplatePageList_AfterResponseAction.Invoke(result);
+                GetTemplatePageList_AfterResponseAction.Invoke(result == null ? null : result.TemplateList);
             }
         }
         #endregion GetTemplateList

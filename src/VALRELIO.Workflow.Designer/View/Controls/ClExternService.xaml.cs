@@ -92,6 +92,8 @@ namespace VALRELIO.Workflow.Designer
         private void btnModifyContent_Click(object sender, RoutedEventArgs e)
         {
             ServiceParameter operParm = gdOperationParm.SelectedItem as ServiceParameter;
+            if (operParm == null)
+                return;
             DlgExpressionDialog dialog = new DlgExpressionDialog();
             dialog.DoBackValue += new DlgExpressionDialog.DoThingCallBack(dialog_DoBackValue);
             dialog.ExpressValue = operParm.Value;

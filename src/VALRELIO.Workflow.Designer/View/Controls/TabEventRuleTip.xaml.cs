@@ -63,6 +63,7 @@ namespace VALRELIO.Workflow.Designer
             {
                 return;
             }
+            isCreateEvent = false;
             tipsRuleLst = GetTipsRule();
             if (tipsRuleLst == null)//新建时
             {
@@ -71,7 +72,6 @@ namespace VALRELIO.Workflow.Designer
             }
             else//修改时
             {
-                isCreateEvent = false;
             }
             tabRuleTip.ReceiveRuleLst = tipsRuleLst;
             tabRuleTip.InitData();//初始化提示规则数据
@@ -115,7 +115,7 @@ namespace VALRELIO.Workflow.Designer
                 tipsRule1.ID = "tipsRule1";
                 tipshan.Rules.Add(tipsRule1);//创建提示规则
                 listen.AddHandler(tipshan);//为事件监听添加处理器
-                SrcListenerLst.Add(listen);//把事件监听添加到流程事件集合
+                isCreateEvent = true;//新建的规则在保存时再加入流程事件集合
                 ruleLst = tipshan.Rules;
             }
             return ruleLst;

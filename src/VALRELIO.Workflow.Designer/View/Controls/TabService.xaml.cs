@@ -25,6 +25,9 @@ namespace VALRELIO.Workflow.Designer
             if (SrcService == null)
                 return;
 
+            if (TempEntityService != null)
+                return;
+
             TempEntityService = new Service();
             TempExternService = new Service();
             TempDllService = new Service();

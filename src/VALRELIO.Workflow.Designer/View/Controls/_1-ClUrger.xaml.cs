@@ -119,7 +119,7 @@ namespace VALRELIO.Workflow.Designer
         /// <param name="e"></param>
         private void dialog_OkClicked(object sender, EventArgs e)
         {
-            if (transferData.Count <= 0)
+            if (transferData.Count <= 0 || ReceiveData == null)
             {
                 return;
             }

@@ -116,6 +116,7 @@ namespace VALRELIO.Workflow.Designer
         }
         private void entityGrid_LoadingRow(object sender, DataGridRowEventArgs e)
         {
+            e.Row.MouseLeftButtonUp -= new MouseButtonEventHandler(Row_MouseLeftButtonUp);
             e.Row.MouseLeftButtonUp += new MouseButtonEventHandler(Row_MouseLeftButtonUp);
         }
         /// <summary>
@@ -163,7 +164,7 @@ namespace VALRELIO.Workflow.Designer
 
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
-            if (tempSimpleEntityLst != null)
+            if (tempSimpleEntityLst != null && this.srcEntitylst != null)
             {
                 this.srcEntitylst.Clear();
                 foreach (var item in tempSimpleEntityLst)

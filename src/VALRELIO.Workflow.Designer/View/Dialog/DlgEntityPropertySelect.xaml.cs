@@ -234,7 +234,7 @@ namespace VALRELIO.Workflow.Designer
                 parentNode.Items.Clear();
                 TreeNode treeNode = parentNode.DataContext as TreeNode;
                 AppStaticWebRequest request = new AppStaticWebRequest();
-                request.GetPropertyByEntityFullName(EntityPropertiesList, treeNode.FullValueData, "");
+                request.GetPropertyByEntityFullName(list => { this.parentNode = parentNode; EntityPropertiesList(list); }, treeNode.FullValueData, "");
             }
         }
 

@@ -82,6 +82,7 @@ namespace VALRELIO.Workflow.Designer
         private void dgSingle_LoadingRow(object sender, DataGridRowEventArgs e)
         {
             //流的单击事件，由dataGrid的Row产生
+            e.Row.MouseLeftButtonUp -= new MouseButtonEventHandler(Row_MouseLeftButtonUp);
             e.Row.MouseLeftButtonUp += new MouseButtonEventHandler(Row_MouseLeftButtonUp);
         }
 
@@ -132,6 +133,7 @@ namespace VALRELIO.Workflow.Designer
                 {
                     foreach (object item in dgSingle.ItemsSource)
                     {
+                        ((SingnalData)item).IsChecked = true;
                         var c = dgSingle.Columns[0];
                         if (c == null || c.GetCellContent(item) == null)
                         {
@@ -145,6 +147,7 @@ namespace VALRELIO.Workflow.Designer
                 {
                     foreach (object item in dgSingle.ItemsSource)
                     {
+                        ((SingnalData)item).IsChecked = false;
                         var c = dgSingle.Columns[0];
                         if (c == null || c.GetCellContent(item) == null)
                         {

@@ -65,7 +65,7 @@ namespace VALRELIO.Workflow.Designer.View
                 //获取该节目录点的子节点
                 ModuleTreeResult parent = parentNode.DataContext as ModuleTreeResult;
                 parentNode.Items.Clear();
-                web.QueryModuleTreeByParentFullCode(GetCatalogResult, parent.FullCode);
+                web.QueryModuleTreeByParentFullCode(r => { this.currentNode = parentNode; GetCatalogResult(r); }, parent.FullCode);
             }
         }
 

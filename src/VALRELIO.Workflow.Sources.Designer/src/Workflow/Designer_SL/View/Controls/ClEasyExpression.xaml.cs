@@ -510,8 +510,8 @@ namespace VALRELIO.Workflow.Designer
                     newTvEntityItem.Expanded += newTvEntityItem_Expanded;
                     newTvEntityItem.Collapsed += newTvEntityItem_Collapsed;
                     newTvEntityItem.DataContext = c;
-                    newTvEntityItem.IsExpanded = true;
                     newTvEntityItem.Header = Sylib.TVAddImg((String.IsNullOrEmpty(mainEntity.Alias)) ? c.ValueData + "(" + c.ValueData + ")" : mainEntity.Alias + "(" + c.ValueData + ")", "images/dialogImages/folderclosed.png");
+                    newTvEntityItem.IsExpanded = true;
                     //加载第一级实体的字段
                     AddFirstEnityPropery(newTvEntityItem);
                 
@@ -651,7 +651,7 @@ namespace VALRELIO.Workflow.Designer
                 if (t != null && !string.IsNullOrEmpty(t.OppositeEntity))
                 {
                     AppStaticWebRequest webRequest = new AppStaticWebRequest();
-                    webRequest.GetPropertyByEntityFullName(EntityPropertiesChildList,t.OppositeEntity);
+                    webRequest.GetPropertyByEntityFullName(list => { this.parentNode = parentNode; EntityPropertiesChildList(list); }, t.OppositeEntity);
                 }
             }
 
@@ -761,7 +761,7 @@ namespace VALRELIO.Workflow.Designer
             parentNode.Items.Clear();
             TreeNode node = parentNode.DataContext as TreeNode;
             webRequest = new AppStaticWebRequest();
-            webRequest.GetPropertyByEntityFullName(EntityPropertiesList,node.FullValueData);
+            webRequest.GetPropertyByEntityFullName(list => { this.parentNode = parentNode; EntityPropertiesList(list); }, node.FullValueData);
         }
 
       
@@ -958,7 +958,7 @@ namespace VALRELIO.Workflow.Designer
             DataGridRow dr = cbx.Tag as DataGridRow;
             if (cbx.SelectedIndex == 0)
             {
-                ConditionItem dct = dgEasyExpression.SelectedItem as ConditionItem;
+                ConditionItem dct = dr != null ? dr.DataContext as ConditionItem : null;
                 cbx.SelectedItem = null;
                 CleardgRowAfterData(dr);
                 if (dct != null)

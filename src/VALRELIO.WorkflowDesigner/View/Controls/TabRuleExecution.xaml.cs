@@ -479,6 +479,7 @@ namespace VALRELIO.Workflow.Designer
             if (isSaveCurrent)
                 SaveCurrent();
             isSaveCurrent = true;
+            currentSelRule = null;
 
             if (this.comRules.SelectedItem != null)
             {

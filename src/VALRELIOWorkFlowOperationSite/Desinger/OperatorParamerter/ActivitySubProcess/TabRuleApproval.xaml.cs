@@ -169,6 +169,7 @@ namespace VALRELIO.Workflow.Designer
                 SaveCurrent();
             }
             isSaveCurrent = true;
+            currentSelRule = null;
             if (comRules.SelectedItem != null)
             {
                 InitDispaly(true, true);

@@ -166,6 +166,8 @@ namespace VALRELIO.Workflow.Designer
         private void btnModifyContent_Click(object sender, RoutedEventArgs e)
         {
             OperationParm selParm = gdOperationParm.SelectedItem as OperationParm;
+            if (selParm == null)
+                return;
             DlgExpressionDialog dialog = new DlgExpressionDialog();
             dialog.ExpressValue = selParm.ValueData;
             dialog.DoBackValue += new DlgExpressionDialog.DoThingCallBack(dialog_DoBackValue); 

@@ -44,6 +44,8 @@ namespace VALRELIO.Workflow.Designer
         }
         private void RequestCallBack(IAsyncResult asynchronousResult)     // 异步回调   用于设置之前请求输入    
         {
+            try
+            {
             HttpWebRequest realRequest = (HttpWebRequest)asynchronousResult.AsyncState;
             realRequest.ContentType = "application/json";
             Stream steam = realRequest.EndGetRequestStream(asynchronousResult);
@@ -68,6 +70,11 @@ namespace VALRELIO.Workflow.Designer
                 write.Flush();
             }
             realRequest.BeginGetResponse(OnResponse, realRequest);    //  获取响应 接收返回数据       
+            }
+            catch (Exception ex)
+            {
+                _syncContext.Post(GetResponseError, ex);
+            }
         }
         private void OnResponse(IAsyncResult ar)                    //  将控件上的委托放到线程中   线程中更新UI         
         {

@@ -72,6 +72,10 @@ namespace VALRELIO.Workflow.Designer
         private void btnModifyValueData_Click(object sender, RoutedEventArgs e)
         {
             OperationParameters parameter1 = dgParameters.SelectedItem as OperationParameters;
+            if (parameter1 == null)
+            {
+                return;
+            }
             DlgExpressionDialog dlgExpression = new DlgExpressionDialog();
             dlgExpression.SrctreeNodeEntityEventsLst = treeNodeLst;
             dlgExpression.IsEntityEvent = true;

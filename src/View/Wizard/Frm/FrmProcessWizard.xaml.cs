@@ -21,7 +21,8 @@ namespace VALRELIO.Workflow.Designer
             set
             {
                 _processObject = value;
-                this.Title = string.Format("{0}", _processObject.Name + "  向导属性");
+                if (_processObject != null)
+                    this.Title = string.Format("{0}", _processObject.Name + "  向导属性");
             }
         }
         public FrmProcessWizard(ViewDilalogParam param)

@@ -55,6 +55,7 @@ namespace VALRELIO.Workflow.Designer
             if (isCreateUserRule && currentSelRule.ExecutorRanges.Count() > 0)
             {
                 ReceiveUserTask.UserRules.Add(currentSelRule);
+                isCreateUserRule = false;
             }
         }
     }

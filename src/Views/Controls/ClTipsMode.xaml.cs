@@ -20,17 +20,17 @@ namespace VALRELIO.Workflow.Designer
             {
                 _srcTips = value;
 
+                ckNoSend.IsChecked = false;
+                ckMail.IsChecked = false;
+                ckMessage.IsChecked = false;
+                ckIcu.IsChecked = false;
+                ckExpress.IsChecked = false;
+
+                ckExpress_Click(null, null);
+
                 if (value != null)
                 {
                     InitData();
-                }
-                else
-                {
-                    ckNoSend.IsChecked = false;
-                    ckMail.IsChecked = false;
-                    ckMessage.IsChecked = false;
-                    ckIcu.IsChecked = false;
-                    ckExpress.IsChecked = false;
                 }
             }
         }

@@ -101,6 +101,7 @@ namespace VALRELIO.Workflow.Designer
             btnCondition.IsEnabled = isEnable;
             if (isClear)
             {
+                currentSelRule = null;
                 txtCondition.Text = "";
                 txtTopics.Text = "";
                 txtCount.Text = "";

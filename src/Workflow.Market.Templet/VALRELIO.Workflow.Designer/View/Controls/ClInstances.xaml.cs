@@ -264,7 +264,7 @@ namespace VALRELIO.Workflow.Designer
             txtExpress.Text = "";
 
             btnEntityDetail.IsEnabled = false;
-            btnEntityDetail.Tag = "";
+            txtEntityDetail.Tag = "";
             txtEntityDetail.Text = "";
         }
         #endregion

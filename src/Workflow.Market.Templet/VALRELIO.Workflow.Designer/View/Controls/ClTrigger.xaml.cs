@@ -117,7 +117,7 @@ namespace VALRELIO.Workflow.Designer
                 {
                     InitTimer(trigger);
                 }
-                if (trigger.Mode == "subscriber" && !string.IsNullOrEmpty(AppStatic.BizComponent.Name))
+                if (trigger.Mode == "subscriber" && !string.IsNullOrEmpty(AppStatic.BizComponent == null ? null : AppStatic.BizComponent.Name))
                 {
                     InitSubscriber(trigger);
                 }

@@ -97,7 +97,7 @@ namespace VALRELIO.Workflow.Process.Common
                     }
                     else
                     {
-                        this.Kind = "output";
+                        this.Kind = string.Join(",", Array.FindAll(this.Kind.Split(','), k => k.Trim() != "input"));
                     }
                 }
             }
@@ -147,7 +147,7 @@ namespace VALRELIO.Workflow.Process.Common
                     }
                     else
                     {
-                        this.Kind = "input";
+                        this.Kind = string.Join(",", Array.FindAll(this.Kind.Split(','), k => k.Trim() != "output"));
                     }
                 }
             }

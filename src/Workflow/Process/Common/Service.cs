@@ -41,7 +41,7 @@ namespace VALRELIO.Workflow.Process.Common
                     return false;
                 }
 
-                if (this._service.Contains("http://"))
+                if (this._service.Contains("http://") || this._service.Contains("https://"))
                 {
                     return true;
                 }

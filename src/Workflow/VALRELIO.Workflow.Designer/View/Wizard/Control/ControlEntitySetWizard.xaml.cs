@@ -91,7 +91,7 @@ namespace VALRELIO.Workflow.Designer
         private void btnFind_Click(object sender, RoutedEventArgs e)
         {
             var strName = txtName.Text;
-            if (!string.IsNullOrEmpty(strName))
+            if (!string.IsNullOrEmpty(strName) && TempSimpleEntityLst != null)
             {
                 var lst = TempSimpleEntityLst.Where(p => p.EntityModel.Alias.ToLower().Contains(strName.ToLower()) || p.EntityModel.Name.ToLower().Contains(strName.ToLower())).ToList();
                 this.entityGrid.ItemsSource = null;

@@ -57,7 +57,7 @@ namespace VALRELIO.Workflow.Process
                 if (_pair.Value is INodeContainer)
                 {
                     INodeContainer _container = (INodeContainer)_pair.Value;
-                    Node _node = _container.TryGetNodeByID<Node>(id);
+                    Node _node = _container.TryGetNodeByID<T>(id);
                     if (_node != null)
                     {
                         node = _node;

@@ -71,6 +71,7 @@ namespace VALRELIO.Workflow.Designer
 
         private void dgUI_LoadingRow(object sender, DataGridRowEventArgs e)
         {
+            e.Row.MouseLeftButtonUp -= new MouseButtonEventHandler(dgUI_MouseLeftButtonUp);
             e.Row.MouseLeftButtonUp += new MouseButtonEventHandler(dgUI_MouseLeftButtonUp);
         }
 
@@ -99,6 +100,7 @@ namespace VALRELIO.Workflow.Designer
 
         private void dgParam_LoadingRow(object sender, DataGridRowEventArgs e)
         {
+            e.Row.MouseLeftButtonUp -= new MouseButtonEventHandler(dgParam_MouseLeftButtonUp);
             e.Row.MouseLeftButtonUp += new MouseButtonEventHandler(dgParam_MouseLeftButtonUp);
         }
 
@@ -108,6 +110,10 @@ namespace VALRELIO.Workflow.Designer
             SimpleEntity model = dgUI.SelectedItem as SimpleEntity;
             //动作集中的参数
             SimpleEntity modelParm = dgParam.SelectedItem as SimpleEntity;
+            if (model == null)
+            {
+                return;
+            }
             string[] urls = DealWithUrl.GetFullUrl(model.URL, model.Alias, modelParm == null ? "" : modelParm.Name, modelParm == null ? "" : modelParm.Alias);
             Conditon.Name = urls[0];
             Conditon.Value = urls[1];

@@ -121,6 +121,15 @@ namespace VALRELIO.Workflow.Designer
             private bool _updatedUnit = false;
             private FlowChartNodeBase _currentNode = null;
 
+            private string EscapeXml(string value)
+            {
+                if (string.IsNullOrEmpty(value))
+                {
+                    return value;
+                }
+                return value.Replace("&", "&amp;").Replace("\"", "&quot;").Replace("<", "&lt;").Replace(">", "&gt;");
+            }
+
             private ChartLine TryGetLineById(string id)
             {
                 for (int i = 0; i < listLines.Count; i++)
@@ -261,7 +270,20 @@ namespace VALRELIO.Workflow.Designer
                 for (int i = 0; i < currentUnit.ListStartLine.Count; i++)
                 {
                     ChartNode endNode = currentUnit.ListStartLine[i].End;
-                    if (endNode != null)
+                    if (endNode != null && endNode.IsCalculated)
+                    {
+                        //汇聚线或回退线：结束节点已定位，只连线，不再定位和递归
+                        ChartLine line = currentUnit.ListStartLine[i];
+                        currentUnit.ListStartPortID.Add("right");
+                        endNode.ListEndPortID.Add("left");
+                        List<Vector2D> listPoint = new List<Vector2D>();
+                        listPoint.Add(new Vector2D(currentNode.Location.X + currentNode.Size.X, currentNode.Location.Y + currentNode.Size.Y / 2));
+                        listPoint.Add(new Vector2D(endNode.Element.Location.X, endNode.Element.Location.Y + endNode.Element.Size.Y / 2));
+                        line.Points = new ListVector2DReadOnly(listPoint).ToString();
+                        line.StartPortID = "right";
+                        line.EndPortID = "left";
+                    }
+                    else if (endNode != null)
                     {
                         FlowChartNodeBase node = shapeCreate.GetShapeByTagName(endNode.Type);
                         endNode.Element = node;
@@ -484,12 +506,12 @@ namespace VALRELIO.Workflow.Designer
                     FlowChartNodeBase node = listNodes[i].Element;
                     //<Item type="Diagrams.FlowChartStartEvent" id="3cbbf6c8-9a45-4e5b-82da-458c5ae80886" FlowNodeType="StartEvent" Text="开始09" Location="30, 80" Size="100, 50">
                     strLine += "<Item type=\"" + GetTypeName(node.GetType()) + "\"" +
-                               " id=\"" + listNodes[i].ID + "\"" +
+                               " id=\"" + EscapeXml(listNodes[i].ID) + "\"" +
                                " FlowNodeType=\"" + node.FlowNodeType + "\"" +
-                               " Text=\"" + listNodes[i].Text + "\"" +
+                               " Text=\"" + EscapeXml(listNodes[i].Text) + "\"" +
                                " Location=\"" + listNodes[i].Location + "\"" +
                                " Size=\"" + listNodes[i].Size + "\"" +
-                               (listNodes[i].Parent != null ? " ParentNodeID=\"" + listNodes[i].Parent.ID + "\"" : "");
+                               (listNodes[i].Parent != null ? " ParentNodeID=\"" + EscapeXml(listNodes[i].Parent.ID) + "\"" : "");
                     if (node is FlowChartSubProcess)
                     {
                         FlowChartSubProcess sp = node as FlowChartSubProcess;
@@ -518,9 +540,9 @@ namespace VALRELIO.Workflow.Designer
                             {
                                 strLine += "<Item type=\"Connections.Connector\"" +
                                            " id=\"" + listNodes[i].ListStartLine[j].StartConnectorID + "\"" +
-                                           " Master=\"" + listNodes[i].ID + "\"" +
+                                           " Master=\"" + EscapeXml(listNodes[i].ID) + "\"" +
                                            " MasterPortID=\"" + listNodes[i].ListStartPortID[j] + "\"" +
-                                           " Slave=\"" + listNodes[i].ListStartLine[j].ID + "\"" +
+                                           " Slave=\"" + EscapeXml(listNodes[i].ListStartLine[j].ID) + "\"" +
                                            " SlavePortID=\"start\" />";
                             }
                         }
@@ -532,9 +554,9 @@ namespace VALRELIO.Workflow.Designer
                                 listNodes[i].ListEndLine[j].EndConnectorID = GetGUID();
                                 strLine += "<Item type=\"Connections.Connector\"" +
                                            " id=\"" + listNodes[i].ListEndLine[j].EndConnectorID + "\"" +
-                                           " Master=\"" + listNodes[i].ID + "\"" +
+                                           " Master=\"" + EscapeXml(listNodes[i].ID) + "\"" +
                                            " MasterPortID=\"" + listNodes[i].ListEndPortID[j] + "\"" +
-                                           " Slave=\"" + listNodes[i].ListEndLine[j].ID + "\"" +
+                                           " Slave=\"" + EscapeXml(listNodes[i].ListEndLine[j].ID) + "\"" +
                                            " SlavePortID=\"end\" />";
                             }
                         }
@@ -555,9 +577,9 @@ namespace VALRELIO.Workflow.Designer
                     else
                     {
                         strLine += "<Item type=\"Diagrams.FlowCharConnectBase\"" +
-                                   " id=\"" + listLines[i].ID + "\"" +
+                                   " id=\"" + EscapeXml(listLines[i].ID) + "\"" +
                                    " Points=\"" + listLines[i].Points + "\"" +
-                                   (listLines[i].Parent != null ? " ParentNodeID=\"" + listLines[i].Parent.ID + "\"" : "");
+                                   (listLines[i].Parent != null ? " ParentNodeID=\"" + EscapeXml(listLines[i].Parent.ID) + "\"" : "");
                         strLine += "><Connectors>";
                         if (listLines[i].Start != null)
                         {
@@ -589,7 +611,7 @@ namespace VALRELIO.Workflow.Designer
                         strLine += "</Item>";
                     }
                 }
-                return (strXml + strLine + endXml).Replace("&", "&amp;");
+                return (strXml + strLine + endXml);
             }
 
             public void AddNodeToDocument()

@@ -174,7 +174,7 @@ namespace VALRELIO.Workflow.Designer
                 }
                 parentNode.Items.Clear();
                 OrgNodeInfo tag = parentNode.Tag as OrgNodeInfo;
-                request.GetOrgChildren(new Action<OrgResult[]>(this.AfterGetOrgChildren), tag.ID, "Org".ToLower());
+                request.GetOrgChildren(new Action<OrgResult[]>(r => { this.parentNode = parentNode; this.AfterGetOrgChildren(r); }), tag.ID, "Org".ToLower());
             }
             else
             {

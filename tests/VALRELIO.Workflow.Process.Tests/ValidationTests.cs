@@ -65,6 +65,30 @@ namespace VALRELIO.Workflow.Process.Tests
             }, Faults(results));
         }
 
+        [Fact]
+        public void NodePropertyRepeatingATwiceUsedProcessPropertyIsReported()
+        {
+            CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+            var process = ProcessXml.Load("<definitions><process id=\"p\"><property id=\"amount\" name=\"a\"/><property id=\"amount\" name=\"b\"/>"
+                + "<userTask id=\"t\"><property id=\"amount\" name=\"c\"/></userTask></process></definitions>");
+
+            var results = ProcessValidation.Validate(process, ProcessValidationType.System);
+
+            Assert.Contains(results.Results, r => r.ValidationUri.Key == "Nodes[\"t\"]/Properties[0]");
+        }
+
+        [Fact]
+        public void TaskWithoutUIInANestedSubProcessTakesTheOuterSubProcessUI()
+        {
+            CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+            var process = ProcessXml.Load("<definitions><process id=\"p\"><subProcess id=\"outer\"><ui url=\"form\" url-name=\"form.aspx\"/>"
+                + "<subProcess id=\"inner\"><userTask id=\"t\"/></subProcess></subProcess></process></definitions>");
+
+            var results = ProcessValidation.Validate(process, ProcessValidationType.System);
+
+            Assert.DoesNotContain(results.Results, r => r.ValidationUri.Key.EndsWith("/UI"));
+        }
+
         private class Holder
         {
             [ProcessNotNullOrEmptyValidator(Negated = true)]

@@ -383,6 +383,7 @@ namespace VALRELIO.Workflow.Designer
             if (isSaveCurrent)
                 this.SaveCurrent();
             isSaveCurrent = true;
+            currentSelRule = null;
             if (this.comRules.SelectedItem != null)
                 this.InitDispaly(true, true);
             else

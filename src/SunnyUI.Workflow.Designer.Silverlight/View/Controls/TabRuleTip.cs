@@ -376,6 +376,7 @@ namespace VALRELIO.Workflow.Designer
                 SaveCurrent();
             }
             isSaveCurrent = true;
+            currentSelRule = null;
             if (comRules.SelectedItem != null)
             {
                 InitDispaly(true, true);

@@ -298,6 +298,7 @@ namespace VALRELIO.Workflow.Designer
                 SaveCurrent();
             }
             isSaveCurrent = true;
+            currentSelRule = null;
 
             if (this.comRules.SelectedItem != null)
             {

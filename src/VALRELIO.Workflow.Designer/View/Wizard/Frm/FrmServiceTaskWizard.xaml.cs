@@ -27,7 +27,8 @@ namespace VALRELIO.Workflow.Designer
             set
             {
                 _unit = value;
-                this.Title = string.Format("{0}", _unit.Name + "  向导属性");
+                if (_unit != null)
+                    this.Title = string.Format("{0}", _unit.Name + "  向导属性");
             }
         }
 

@@ -65,7 +65,8 @@ namespace VALRELIO.Workflow.Designer
             set 
             {
                 _unit = value;
-                this.Title = string.Format("{0}", _unit.Name + "  属性");
+                if (_unit != null)
+                    this.Title = string.Format("{0}", _unit.Name + "  属性");
             }
         }
 

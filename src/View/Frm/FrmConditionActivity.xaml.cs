@@ -41,7 +41,8 @@ namespace VALRELIO.Workflow.Designer
             set
             {
                 _conditionActivity = value;
-                this.Title = string.Format("{0}", _conditionActivity.Name + "  属性");
+                if (_conditionActivity != null)
+                    this.Title = string.Format("{0}", _conditionActivity.Name + "  属性");
             }
         }
         VALRELIO.Workflow.Process.Activities.ConditionActivity tempUnit = new VALRELIO.Workflow.Process.Activities.ConditionActivity();

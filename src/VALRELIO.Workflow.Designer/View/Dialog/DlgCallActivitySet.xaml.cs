@@ -57,6 +57,7 @@ namespace VALRELIO.Workflow.Designer
         void dgProcess_LoadingRow(object sender, DataGridRowEventArgs e)
         {
             //流的单击事件，由dataGrid的Row产生
+            e.Row.MouseLeftButtonUp -= new MouseButtonEventHandler(Row_MouseLeftButtonUp);
             e.Row.MouseLeftButtonUp += new MouseButtonEventHandler(Row_MouseLeftButtonUp);
         }
 
@@ -186,7 +187,7 @@ namespace VALRELIO.Workflow.Designer
             {
                 parentNode.Items.Clear();
             }
-            appWebRequest.QueryModuleTreeByParentFullCode(GetCatalog, dataEntry.FullCode);
+            appWebRequest.QueryModuleTreeByParentFullCode(list => { this.parentNode = parentNode; GetCatalog(list); }, dataEntry.FullCode);
         }
 
         private DockPanel TVAddImg(string name, string imgPath)

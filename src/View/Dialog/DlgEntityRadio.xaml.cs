@@ -102,6 +102,7 @@ namespace VALRELIO.Workflow.Designer
         private void entityGrid_LoadingRow(object sender, DataGridRowEventArgs e)
         {
            
+            e.Row.MouseLeftButtonUp -= new MouseButtonEventHandler(Row_MouseLeftButtonUp);
             e.Row.MouseLeftButtonUp += new MouseButtonEventHandler(Row_MouseLeftButtonUp);
              
         }

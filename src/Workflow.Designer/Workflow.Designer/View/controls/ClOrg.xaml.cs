@@ -135,7 +135,7 @@ namespace VALRELIO.Workflow.Designer
                 parentNode.Items.Clear();
 
                 OrgNodeInfo node = parentNode.Tag as OrgNodeInfo;
-                webRequest.GetOrgChildren(AfterGetOrgChildren, node.ID, string.IsNullOrEmpty(orgBigKind) ? "" : orgBigKind);
+                new AppStaticWebRequest().GetOrgChildren(r => { this.parentNode = parentNode; AfterGetOrgChildren(r); }, node.ID, string.IsNullOrEmpty(orgBigKind) ? "" : orgBigKind);
             }
             else
             {

@@ -4,6 +4,7 @@ using System.Xml.Linq;
 using VALRELIO.Workflow.Process.Activities;
 using VALRELIO.Workflow.Process.Gatewaies;
 using VALRELIO.Workflow.Process.Handlers;
+using VALRELIO.Workflow.Process.Parsers.XML;
 using VALRELIO.Workflow.Process.Rules;
 using VALRELIO.Workflow.Process.Tasks;
 using Xunit;
@@ -24,6 +25,14 @@ namespace VALRELIO.Workflow.Process.Tests
             Assert.Equal(first.GetSelfTransitions().Select(t => t.SourceID + ">" + t.TargetID), second.GetSelfTransitions().Select(t => t.SourceID + ">" + t.TargetID));
             Assert.Equal(first.Orgs.Select(o => o.Value), second.Orgs.Select(o => o.Value));
             Assert.Equal(first.Urgers.Select(u => u.Name + "=" + u.Value), second.Urgers.Select(u => u.Name + "=" + u.Value));
+        }
+
+        [Fact]
+        public void SavingIntoAnXmlStringReturnsTheSavedDocument()
+        {
+            Process process = ProcessXml.Load(ProcessXml.ReadData("Leave.xml"));
+
+            Assert.Equal(ProcessXml.Save(process), Utils.ProcessToXML(Utils.InitXml().ToString(), process));
         }
 
         /// <summary>

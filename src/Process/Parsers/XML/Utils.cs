@@ -40,10 +40,11 @@ namespace VALRELIO.Workflow.Process.Parsers.XML
 
             parser.ObjectToXML(node);
         }
-        public static void ProcessToXML(string content, Process process)
+        public static string ProcessToXML(string content, Process process)
         {
             var doc = XDocument.Parse(content);
             ProcessToXML(doc, process);
+            return doc.ToString();
         }
     }
 }

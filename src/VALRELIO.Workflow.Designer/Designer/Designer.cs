@@ -497,6 +497,12 @@ public partial class DesignerViewModel : DesignerBaseViewModel
 
             //获取带有activitycode字符串的最长字符
             iStart = strXml.IndexOf(strStart, iPageStartIndex + strTemp.Length);
+            //自闭合标签补上结束标签
+            if (strXml[iStart - 1] == '/')
+            {
+                strXml = strXml.Substring(0, iStart - 1) + strStart + strLabel + strXml.Substring(iStart + 1);
+                iLabelEnd = iStart;
+            }
             var strOldLabel = strXml.Substring(iLabelStart, iLabelEnd - iLabelStart);
             var strEnd = "\"";
             int iEndIndex = strXml.IndexOf(strEnd, iPageStartIndex + strTemp.Length);

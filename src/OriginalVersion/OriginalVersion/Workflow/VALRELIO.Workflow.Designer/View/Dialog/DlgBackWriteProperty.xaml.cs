@@ -131,6 +131,10 @@ namespace VALRELIO.Workflow.Designer
               SrcPropertyLst.Add(_data.Property);
           }
         }
+        else if (((PropertyExpand)item).IsChecked)
+        {
+          SrcPropertyLst.Add(((PropertyExpand)item).Property);
+        }
 
       }
 
@@ -158,7 +162,7 @@ namespace VALRELIO.Workflow.Designer
 
           foreach (var item in dgProperty.ItemsSource)
           {
-
+            ((PropertyExpand)item).IsChecked = true;
             if (dgProperty.Columns[0] != null && dgProperty.Columns[0].GetCellContent(item) != null)
             {
               CheckBox c = dgProperty.Columns[0].GetCellContent(item).FindName("ck") as CheckBox;
@@ -173,7 +177,7 @@ namespace VALRELIO.Workflow.Designer
         {
           foreach (var item in dgProperty.ItemsSource)
           {
-
+            ((PropertyExpand)item).IsChecked = false;
             if (dgProperty.Columns[0] != null && dgProperty.Columns[0].GetCellContent(item) != null)
             {
               CheckBox c = dgProperty.Columns[0].GetCellContent(item).FindName("ck") as CheckBox;

@@ -87,6 +87,7 @@ namespace VALRELIO.Workflow.Designer
             if (this.ErrorsResults != null)
             {
                 ValidationResults results = this.ErrorsResults.Results;
+                this.dgHotKey.Columns[0].Visibility = Visibility.Collapsed;
             }
         }
         private void AttributeValida(DataGridRowEventArgs e, object itemData, bool isLoadingRow)
@@ -113,7 +114,6 @@ namespace VALRELIO.Workflow.Designer
             }
             if (this.dgHotKey.Columns[0] != null && cellValida != null)
             {
-                this.dgHotKey.Columns[0].Visibility = Visibility.Collapsed;
                 txtValida = cellValida.FindName("txtValida") as TextBox;
                 txtValida.Background = new SolidColorBrush(Colors.Red);
             }
